@@ -33,7 +33,7 @@ public static class MainScene
         bonusMovement.speedY = 20;
         bonusText.AddComponent<Animator>();
 
-        GameObject characterPrefab = Prefab(Drawn("Player", 20, 20, tag: "player"));
+        GameObject characterPrefab = Prefab(Drawn("Player", 18, 18, tag: "player"));
         var movement = characterPrefab.AddComponent<PlayerMovement>();
         movement.deadBodyPrefab = deadBody;
         movement.comicPrefab = comic;
@@ -119,10 +119,13 @@ public static class MainScene
         cameraObject.AddComponent<Animator>();
         var cameraController = cameraObject.AddComponent<CameraController>();
         cameraController.backgroundColors = colors;
-        cameraController.cameraSlowSpeed = 8;
-        cameraController.increaseSpeedEachTime = 4;
-        cameraController.maxCameraSpeed = 30;
-        cameraController.smoothDampTime = 0.25f;
+        // SmoothDamp chases a target only cameraSlowSpeed * dt ahead, so the camera scrolls at
+        // about a fifth of these speeds. The first platforms already raise it twice: 9 units/s
+        // at first, at most 22.
+        cameraController.cameraSlowSpeed = 30;
+        cameraController.increaseSpeedEachTime = 10;
+        cameraController.maxCameraSpeed = 120;
+        cameraController.smoothDampTime = 0.1f;
         cameraObject.AddComponent<CameraShake>();
 
         var foreground = new GameObject("Foreground") { tag = "foreground" };
@@ -306,7 +309,7 @@ public static class MainScene
         {
             name = name,
             id = id,
-            sprite = new Sprite(name, 20, 20),
+            sprite = new Sprite(name, 18, 18),
             cost = cost,
             boughtWithObjects = true,
             differentProperties = jumpSpeed > 0,

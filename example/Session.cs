@@ -33,8 +33,8 @@ public sealed class Session
 
     public const string Help = "buttons: play left right stop jump release restart characters next prev back settings sound credits closecredits stats closestats leaderboard shop social video share like gift randomgift closeprize; device: wait [S] look offline online portrait landscape quit";
 
-    /// <summary>Starts the game on the scene and runs a first frame, so that the menu is up, and a
-    /// second, in which the platforms ahead are generated.</summary>
+    /// <summary>Starts the game on the scene and runs its first frames (0.1 s), so that the menu is
+    /// up and the platforms ahead are generated and started, as they are before a person can tap.</summary>
     public Session(string prefsFile = "playerprefs.txt", int? seed = null, bool echo = true)
     {
         PlayerPrefs.FilePath = prefsFile;
@@ -43,8 +43,7 @@ public sealed class Session
         if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
         Engine.RegisterScene(MainScene.Name, MainScene.Build);
         Engine.LoadScene(MainScene.Name);
-        Engine.Frame();
-        Engine.Frame();
+        Engine.Run(0.1f);
     }
 
     /// <summary>Runs one typed command; false when the session ends.</summary>
@@ -140,6 +139,7 @@ public sealed class Session
         {
             SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
             if (renderer == null || !renderer.enabled || renderer.sprite == null || !Marks.TryGetValue(go.tag, out char mark)) continue;
+            if (renderer.color != Color.white && go.CompareTag("player")) mark = '?';
             Vector3 p = go.transform.position, s = go.transform.localScale;
             float w = renderer.sprite.size.x * Math.Abs(s.x) / 2, h = renderer.sprite.size.y * Math.Abs(s.y) / 2;
             int k0 = Math.Min(Cell(p.x - w + 10), Cell(p.x)), k1 = Math.Max(Cell(p.x + w - 10), Cell(p.x));
@@ -155,13 +155,14 @@ public sealed class Session
             for (int k = 0; k < cols; k++) text.Append(grid[r, k]);
             text.Append("|\n");
         }
-        text.Append("@ player # tile ~ cloud % useless = moving a alternating C colorize B bounce ^ spine o donut < pencil * shuriken\n");
+        text.Append("@ player (? greyed) # tile ~ cloud % useless = moving a alternating C colorize B bounce ^ spine o donut < pencil * shuriken\n");
         text.Append("buttons on screen:");
         foreach (var pair in MainScene.Buttons)
         {
             if (pair.Key == "stop" || pair.Key == "release" || !OnScreen(pair.Key, pair.Value.button)) continue;
             ButtonBlink blink = pair.Value.button.GetComponent<ButtonBlink>();
-            text.Append(' ').Append(pair.Key).Append(blink != null && blink.blinkActive ? "(blinking)" : "");
+            text.Append(' ').Append(pair.Key).Append(blink != null && blink.blinkActive ? "(blinking)" : "")
+                .Append(pair.Value.button.GetComponent<Image>().color != Color.white ? "(dimmed)" : "");
         }
         return text.ToString();
     }

@@ -308,6 +308,7 @@ public class sliderCharacterManager : MonoBehaviour
         if (characterIdFromPreferences != currentSelectedCharacterId)
         {
             currentSelectedCharacterId = characterIdFromPreferences;
+            currentCharacterIndex = findCharacterIndexFromId(characterIdFromPreferences);
             spawnNewCurrentCharacter();
             // Sliding shifted all instances, so the kept character is put back at x = 0.
             currentPlayerMovement.transform.position = new Vector3(0f, currentPlayerMovement.transform.position.y, currentPlayerMovement.transform.position.z);
