@@ -3,9 +3,10 @@ using System;
 
 public static class Program
 {
-    public static void Main()
+    /// <summary>--offline starts with the network off.</summary>
+    public static void Main(string[] args)
     {
-        var session = new Session();
+        var session = new Session(online: Array.IndexOf(args, "--offline") < 0);
         bool prompt = !Console.IsInputRedirected;
         if (prompt) Console.WriteLine(Session.Help);
         while (true)

@@ -35,11 +35,12 @@ public sealed class Session
 
     /// <summary>Starts the game on the scene and runs its first frames (0.1 s), so that the menu is
     /// up and the platforms ahead are generated and started, as they are before a person can tap.</summary>
-    public Session(string prefsFile = "playerprefs.txt", int? seed = null, bool echo = true)
+    public Session(string prefsFile = "playerprefs.txt", int? seed = null, bool echo = true, bool online = true)
     {
         PlayerPrefs.FilePath = prefsFile;
         Engine.Echo = echo;
         Engine.Reset();
+        if (!online) Application.internetReachability = NetworkReachability.NotReachable;
         if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
         Engine.RegisterScene(MainScene.Name, MainScene.Build);
         Engine.LoadScene(MainScene.Name);
