@@ -100,7 +100,10 @@ public sealed class Session
         {
             Engine.Say($"error: {command}: {e.GetType().Name}: {e.Message}");
         }
+        Animator menu = MainScene.MenuAnimator;
         Engine.Frame();
+        // A press that reloaded the scene: one more frame starts it, so that its menu is up.
+        if (MainScene.MenuAnimator != menu) Engine.Frame();
         return true;
     }
 
