@@ -3,9 +3,10 @@ using System;
 
 public static class Program
 {
-    /// <summary>--offline starts with the network off.</summary>
+    /// <summary>--offline starts with the network off; --fresh deletes the saved preferences first.</summary>
     public static void Main(string[] args)
     {
+        if (Array.IndexOf(args, "--fresh") >= 0) UnityEngine.PlayerPrefs.DeleteAll();
         var session = new Session(online: Array.IndexOf(args, "--offline") < 0);
         bool prompt = !Console.IsInputRedirected;
         if (prompt) Console.WriteLine(Session.Help);
