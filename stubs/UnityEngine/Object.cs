@@ -190,9 +190,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => local; set => local = value; }
 
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-
         /// <summary>Keeps the world position.</summary>
         public void SetParent(Transform newParent)
         {

@@ -75,7 +75,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public Collider2D collider { get; internal set; }
     }
 }
 
@@ -146,8 +145,8 @@ namespace StandIn
                 }
                 else
                 {
-                    Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
-                    Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
+                    Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
+                    Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
                 }
             }
         }
@@ -210,8 +209,8 @@ namespace StandIn
         private static void Exit(Collider2D a, Collider2D b, bool tellA, bool tellB)
         {
             if (a.isTrigger || b.isTrigger) return;
-            if (tellA && Live(a)) Engine.SendToObject(a.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = b.gameObject, collider = b });
-            if (tellB && Live(b)) Engine.SendToObject(b.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = a.gameObject, collider = a });
+            if (tellA && Live(a)) Engine.SendToObject(a.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = b.gameObject });
+            if (tellB && Live(b)) Engine.SendToObject(b.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = a.gameObject });
         }
 
         /// <summary>Ends the contacts of the object's colliders (with its children's when asked); the other side is told.</summary>
