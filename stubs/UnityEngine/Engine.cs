@@ -169,15 +169,22 @@ namespace StandIn
             foreach (Object o in map.Values)
             {
                 if (!(o is Component c) || c is Transform) continue;
-                for (Type t = c.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (f.GetValue(c) is Object referenced && map.TryGetValue(referenced, out Object mapped)) f.SetValue(c, mapped);
+                foreach (FieldInfo f in CopiedFields(c.GetType()))
+                    if (f.GetValue(c) is Object referenced && map.TryGetValue(referenced, out Object mapped)) f.SetValue(c, mapped);
             }
             copy.transform.position = position;
             if (building) return copy;
             foreach (GameObject g in Subtree(copy))
                 foreach (Component c in g.components.ToArray()) Awake(c);
             return copy;
+        }
+
+        /// <summary>A component's own fields, below the engine's bookkeeping in Component and Behaviour.</summary>
+        private static IEnumerable<FieldInfo> CopiedFields(Type type)
+        {
+            for (Type t = type; t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return f;
         }
 
         private static GameObject CopyTree(GameObject original, Transform parent, Dictionary<Object, Object> map)
@@ -192,9 +199,8 @@ namespace StandIn
             {
                 if (c is Transform) continue;
                 var clone = (Component)Activator.CreateInstance(c.GetType());
-                for (Type t = c.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        f.SetValue(clone, f.GetValue(c));
+                foreach (FieldInfo f in CopiedFields(c.GetType()))
+                    f.SetValue(clone, f.GetValue(c));
                 if (c is Behaviour b) ((Behaviour)clone).enabled = b.enabled;
                 clone.gameObject = copy;
                 copy.components.Add(clone);

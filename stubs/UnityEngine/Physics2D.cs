@@ -172,39 +172,27 @@ namespace StandIn
             float overlapX = Math.Min(ba.max.x, bb.max.x) - Math.Max(ba.min.x, bb.min.x);
             float overlapY = Math.Min(ba.max.y, bb.max.y) - Math.Max(ba.min.y, bb.min.y);
             if (overlapX <= 0f || overlapY <= 0f) return;
+            bool vertical = overlapY <= overlapX;
+            bool positive = On(ba.center, vertical) >= On(bb.center, vertical);
+            float goal = On(positive ? bb.max : bb.min, vertical);
             Transform t = a.transform;
+            Vector3 p = t.position;
+            p = With(p, vertical, On(p, vertical) + goal - On(positive ? ba.min : ba.max, vertical));
+            t.position = p;
+            // Rounding must leave the boxes exactly touching, never overlapping.
+            for (int i = 0; i < 16 && (positive ? On(a.bounds.min, vertical) < goal : On(a.bounds.max, vertical) > goal); i++)
+            {
+                float edge = On(p, vertical);
+                p = With(p, vertical, positive ? MathF.BitIncrement(edge) : MathF.BitDecrement(edge));
+                t.position = p;
+            }
             Vector2 v = bodyA.velocity;
-            if (overlapY <= overlapX)
-            {
-                bool up = ba.center.y >= bb.center.y;
-                float goal = up ? bb.max.y : bb.min.y;
-                Vector3 p = t.position;
-                p.y += goal - (up ? ba.min.y : ba.max.y);
-                t.position = p;
-                // Rounding must leave the boxes exactly touching, never overlapping.
-                for (int i = 0; i < 16 && (up ? a.bounds.min.y < goal : a.bounds.max.y > goal); i++)
-                {
-                    p.y = up ? MathF.BitIncrement(p.y) : MathF.BitDecrement(p.y);
-                    t.position = p;
-                }
-                v.y = 0f;
-            }
-            else
-            {
-                bool right = ba.center.x >= bb.center.x;
-                float goal = right ? bb.max.x : bb.min.x;
-                Vector3 p = t.position;
-                p.x += goal - (right ? ba.min.x : ba.max.x);
-                t.position = p;
-                for (int i = 0; i < 16 && (right ? a.bounds.min.x < goal : a.bounds.max.x > goal); i++)
-                {
-                    p.x = right ? MathF.BitIncrement(p.x) : MathF.BitDecrement(p.x);
-                    t.position = p;
-                }
-                v.x = 0f;
-            }
-            bodyA.velocity = v;
+            bodyA.velocity = vertical ? new Vector2(v.x, 0f) : new Vector2(0f, v.y);
         }
+
+        private static float On(Vector3 v, bool vertical) => vertical ? v.y : v.x;
+
+        private static Vector3 With(Vector3 v, bool vertical, float value) => vertical ? new Vector3(v.x, value, v.z) : new Vector3(value, v.y, v.z);
 
         private static void Exit(Collider2D a, Collider2D b, bool tellA, bool tellB)
         {
