@@ -33,6 +33,18 @@ public class AdsManager : MonoBehaviour
         this.RequestRewardedVideo();
     }
 
+    public void OnDestroy()
+    {
+        // The ad is shared across scene loads, so a destroyed manager must stop listening to it.
+        this.rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+        this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+        this.rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpened;
+        this.rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted;
+        this.rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+        this.rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+        this.rewardBasedVideo.OnAdLeavingApplication -= this.HandleRewardBasedVideoLeftApplication;
+    }
+
     private void RequestRewardedVideo()
     {
         string adUnitId = "YOUR_REWARDED_AD_UNIT_ID";

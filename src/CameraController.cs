@@ -28,10 +28,10 @@ public class CameraController : MonoBehaviour
 
     private void initialSetup()
     {
+        cameraB = GetComponent<Camera>();
         player = GameObject.FindGameObjectWithTag("player");
         if (player != null)
         {
-            cameraB = GetComponent<Camera>();
             offset = new Vector3(0, cameraOffset, transform.position.z);
             initialTransform = transform.position;
             newCameraPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Offsets the camera's local position around the point it held when a shake started, and also runs
+/// Offsets the camera's local position around the point it held before shaking, and also runs
 /// a brief slow motion.
 /// </summary>
 public class CameraShake : MonoBehaviour
@@ -50,7 +50,7 @@ public class CameraShake : MonoBehaviour
         {
             playerMovement = GameObject.FindGameObjectWithTag("player").GetComponent<PlayerMovement>();
         }
-        originalPos = camTransform.localPosition;
+        originalPos = active ? originalPos : camTransform.localPosition;
         shakeAmount = 3f;
         maxShakeDuration = 0.1f;
         shakeDuration = maxShakeDuration;
@@ -63,7 +63,7 @@ public class CameraShake : MonoBehaviour
         {
             playerMovement = GameObject.FindGameObjectWithTag("player").GetComponent<PlayerMovement>();
         }
-        originalPos = camTransform.localPosition;
+        originalPos = active ? originalPos : camTransform.localPosition;
         shakeAmount = 10f;
         maxShakeDuration = 0.2f;
         shakeDuration = maxShakeDuration;
@@ -83,7 +83,7 @@ public class CameraShake : MonoBehaviour
         {
             playerMovement = GameObject.FindGameObjectWithTag("player").GetComponent<PlayerMovement>();
         }
-        originalPos = camTransform.localPosition;
+        originalPos = active ? originalPos : camTransform.localPosition;
         shakeAmount = 15f;
         maxShakeDuration = 0.3f;
         shakeDuration = maxShakeDuration;

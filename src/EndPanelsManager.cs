@@ -109,14 +109,14 @@ public class EndPanelsManager : MonoBehaviour
 
         int timeLeft = 0;
 
-        // Only day of month is compared. If the stored day is later than today, neither branch
+        // Only today and yesterday are counted. For an older or a later stored date neither branch
         // runs, minutesResult stays 0, and the gift is offered.
-        if (System.DateTime.Now.Day == timeTryParse.Day)
+        if (System.DateTime.Now.Date == timeTryParse.Date)
         {
             //the gift has been given today
             minutesResult = lastGiftDate + timeTryParse.Minute + hourBetweenGiftInMinutes - nowDate - nowMinutes;
         }
-        else if (System.DateTime.Now.Day > timeTryParse.Day)
+        else if (System.DateTime.Now.Date == timeTryParse.Date.AddDays(1))
         {
             // Example: last gift 22:30, now 00:45 the next day: 180 - 90 - 0 - 45 = 45 minutes
             // left.

@@ -62,8 +62,8 @@ public class FlyingAnimal : MonoBehaviour
         else
         {
             if (player != null)
-                if((transform.position.y - player.transform.position.y) < startWhenPlayerIsCloserThan)
-                    if ((transform.position.x - player.transform.position.x) < startWhenPlayerIsCloserThan)
+                if(Mathf.Abs(transform.position.y - player.transform.position.y) < startWhenPlayerIsCloserThan)
+                    if (Mathf.Abs(transform.position.x - player.transform.position.x) < startWhenPlayerIsCloserThan)
                 {
                         // Set once, so the scared counter is increased only on the first trigger.
                         isMoving = true;

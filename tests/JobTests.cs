@@ -66,6 +66,18 @@ public class JobTests
         session.Run("wait 0.5");
         Assert.True(tile.transform.position.y < 40f);
         Assert.Equal(RigidbodyType2D.Dynamic, tile.GetComponent<Rigidbody2D>().bodyType);
+
+        // A shake that starts while another runs still leaves the held camera where it rested.
+        (session, player, tile) = Play.Landing(Tile.TileType.NormalTile);
+        session.Run("wait 0.5");
+        Play.Find<CameraController>().active = false;
+        CameraShake shake = Play.Find<CameraShake>();
+        Vector3 rest = shake.camTransform.localPosition;
+        shake.startShake();
+        session.Run("wait 0.05");
+        shake.startBigShake();
+        session.Run("wait 1");
+        Assert.Equal(rest, shake.camTransform.localPosition);
     }
 
     [Fact]

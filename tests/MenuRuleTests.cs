@@ -48,7 +48,8 @@ public class MenuRuleTests
         Assert.True(Offered(null));
         Assert.False(Offered(now));
         if (now.Hour >= 4) Assert.True(Offered(now.AddHours(-3).AddMinutes(-5)));
-        Assert.Equal(now.Day == 1 || now.Hour >= 2, Offered(DateTime.Today.AddHours(-1)));
+        Assert.Equal(now.Hour >= 2, Offered(DateTime.Today.AddHours(-1)));
+        Assert.True(Offered(now.AddYears(-1)));
 
         for (int i = 0; i < 50 && !panels.donutsGiftSoonPanel.activeSelf; i++) Offered(now);
         Assert.Matches(new Regex(@"^NEXT GIFT IN [23]H \d{1,2}M$"), panels.donutsGiftSoonPanel.GetComponentInChildren<UnityEngine.UI.Text>().text);

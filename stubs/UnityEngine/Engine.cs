@@ -256,8 +256,9 @@ namespace StandIn
         {
             g.destroyed = true;
             g.inScene = false;
-            foreach (Component c in g.components)
+            foreach (Component c in g.components.ToArray())
             {
+                if (c.awoken && !c.destroyed) Send(c, "OnDestroy");
                 c.destroyed = true;
                 if (c is Collider2D col) Physics2DWorld.Forget(col, false);
             }
