@@ -134,8 +134,8 @@ public class EndPanelsManager : MonoBehaviour
         else if (Random.value <= showGiftSoonPanelP)
         {
             donutsGiftSoonPanel.SetActive(true);
-            // Integer division already floors, so 75 minutes shows "1H 15M".
-            timeLeft = (int)Mathf.Floor(minutesResult / 60);
+            // Integer division floors, so 75 minutes shows "1H 15M".
+            timeLeft = minutesResult / 60;
             minutesResult = minutesResult % 60;
             donutsGiftSoonPanel.GetComponentInChildren<Text>().text = "NEXT GIFT IN " + timeLeft + "H " + minutesResult + "M";
             return true;
@@ -224,7 +224,7 @@ public class EndPanelsManager : MonoBehaviour
         donutPrizePanel.SetActive(true);
         // Spawned at the camera's x and y with z 0, and kept so closeDonutPrizePanel can destroy
         // it.
-        lastDonutExplosion = Instantiate(donutExplosion, new Vector3(FindObjectOfType<Camera>().transform.position.x, FindObjectOfType<Camera>().transform.position.y, 0), Quaternion.identity) as GameObject;
+        lastDonutExplosion = Instantiate(donutExplosion, new Vector3(FindObjectOfType<Camera>().transform.position.x, FindObjectOfType<Camera>().transform.position.y, 0), Quaternion.identity);
         int donutScore = prefManager.getDonut() + donutPrize;
         prefManager.setDonut(donutScore);
         donutText.text = prefManager.getDonut() + "";
@@ -262,7 +262,7 @@ public class EndPanelsManager : MonoBehaviour
             }
             donutPrizeText.text = prizeWon + "";
             donutPrizePanel.SetActive(true);
-            lastDonutExplosion = Instantiate(donutExplosion, new Vector3(FindObjectOfType<Camera>().transform.position.x, FindObjectOfType<Camera>().transform.position.y, 0), Quaternion.identity) as GameObject;
+            lastDonutExplosion = Instantiate(donutExplosion, new Vector3(FindObjectOfType<Camera>().transform.position.x, FindObjectOfType<Camera>().transform.position.y, 0), Quaternion.identity);
             int donutScore = prefManager.getDonut() + prizeWon;
             prefManager.setDonut(donutScore);
             donutText.text = prefManager.getDonut() + "";
