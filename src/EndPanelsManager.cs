@@ -98,9 +98,9 @@ public class EndPanelsManager : MonoBehaviour
         System.DateTime timeTryParse;
         // If parsing fails, timeTryParse stays at DateTime's default of January 1, year 1, 00:00.
         System.DateTime.TryParse(lastTimeGift, out timeTryParse);
-        int nowDate = System.DateTime.Now.Hour * 60;
+        int nowHourInMinutes = System.DateTime.Now.Hour * 60;
         int nowMinutes = System.DateTime.Now.Minute;
-        int lastGiftDate = timeTryParse.Hour * 60;
+        int lastGiftHourInMinutes = timeTryParse.Hour * 60;
         int hourBetweenGiftInMinutes = hourBetweenGift * 60;
         // Example: a last gift at 22:30 gives 90 minutes to midnight.
         int minutesFromLastToMidnight = (24 - timeTryParse.Hour) * 60 - timeTryParse.Minute;
@@ -114,13 +114,13 @@ public class EndPanelsManager : MonoBehaviour
         if (System.DateTime.Now.Date == timeTryParse.Date)
         {
             //the gift has been given today
-            minutesResult = lastGiftDate + timeTryParse.Minute + hourBetweenGiftInMinutes - nowDate - nowMinutes;
+            minutesResult = lastGiftHourInMinutes + timeTryParse.Minute + hourBetweenGiftInMinutes - nowHourInMinutes - nowMinutes;
         }
         else if (System.DateTime.Now.Date == timeTryParse.Date.AddDays(1))
         {
             // Example: last gift 22:30, now 00:45 the next day: 180 - 90 - 0 - 45 = 45 minutes
             // left.
-            minutesResult = hourBetweenGiftInMinutes - minutesFromLastToMidnight - nowDate - nowMinutes;
+            minutesResult = hourBetweenGiftInMinutes - minutesFromLastToMidnight - nowHourInMinutes - nowMinutes;
         }
 
 

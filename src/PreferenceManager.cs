@@ -7,7 +7,7 @@ using UnityEngine;
 public class PreferenceManager : MonoBehaviour
 {
     private string likeForDonutString = "LikeForDonutUsed";
-    private string lastTimeGitPickedString = "LastTimeGiftPicked";
+    private string lastTimeGiftPickedString = "LastTimeGiftPicked";
     private string recordString = "Record";
     private string donutsString = "Donuts";
     private string isBoughtString = "IsBought";
@@ -75,12 +75,12 @@ public class PreferenceManager : MonoBehaviour
 
     public string getLastTimeGift()
     {
-      return PlayerPrefs.GetString(lastTimeGitPickedString, string.Empty);
+      return PlayerPrefs.GetString(lastTimeGiftPickedString, string.Empty);
     }
 
     public void setLasttimeGift(string time)
     {
-        PlayerPrefs.SetString(lastTimeGitPickedString, time);
+        PlayerPrefs.SetString(lastTimeGiftPickedString, time);
     }
 
     public int getLastSelectedCharacter()

@@ -21,7 +21,7 @@ public class SpawnTileManager : MonoBehaviour
     private GameObject player;
     private Tile lastTileType;
     private int numberOfPlatformLevelSpawnedEachTime = 15;
-    private int maxXRage = 4;
+    private int maxXRange = 4;
     private int tileWidth = 20;
     private int maxPlatformLength = 4;
     private int minPlatformLength = 1;
@@ -166,7 +166,7 @@ public class SpawnTileManager : MonoBehaviour
             }
             else
             {
-                randomXRange = randomXRange < maxXRage ? randomXRange + 1 : maxXRage;
+                randomXRange = randomXRange < maxXRange ? randomXRange + 1 : maxXRange;
             }
 
             randomPlatformXPosition = lastPlatformPosition + randomXDirection * tileWidth;

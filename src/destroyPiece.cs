@@ -12,13 +12,13 @@ public class destroyPiece : MonoBehaviour {
 	public int maxRotatingSpeed = 100;
 	private float deleteWhenPlayerFurtherThan = 300f;
 
-	private Camera cameraController;
+	private Camera cam;
 	void Start () {
 		player = GameObject.FindGameObjectWithTag ("player");
 		// With no player, a camera is used for the distance check. If neither exists, the piece is
 		// never removed.
 		if (player == null) {
-			cameraController = FindObjectOfType<Camera>();
+			cam = FindObjectOfType<Camera>();
 		}
 		verticalForce = Random.Range (-1f, 1f);
 		horizontalForce = Random.Range (-1f, 1f);
@@ -38,8 +38,8 @@ public class destroyPiece : MonoBehaviour {
 			if (player.transform.position.y - transform.position.y > deleteWhenPlayerFurtherThan) {
 				Destroy (gameObject);
 			}
-		} else if(cameraController != null){
-			if (cameraController.transform.position.y - transform.position.y > deleteWhenPlayerFurtherThan) {
+		} else if(cam != null){
+			if (cam.transform.position.y - transform.position.y > deleteWhenPlayerFurtherThan) {
 				Destroy (gameObject);
 			}
 		}

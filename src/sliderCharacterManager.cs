@@ -236,17 +236,17 @@ public class sliderCharacterManager : MonoBehaviour
         characterSelectionMenuOpen = true;
         currentCharacterInstance.transform.localScale = new Vector2(currentCharacterScale, currentCharacterScale);
         // Walks outward in both directions at once until both array ends are passed.
-        for (int iDx = currentCharacterIndex - 1, iSx = currentCharacterIndex + 1; iDx >= 0 || iSx < characters.Length; iDx--, iSx++)
+        for (int iLeft = currentCharacterIndex - 1, iRight = currentCharacterIndex + 1; iLeft >= 0 || iRight < characters.Length; iLeft--, iRight++)
         {
-            if (iDx >= (currentCharacterIndex - 1 - numberOfCharacterPerSideSpawned) && iDx >= 0)
+            if (iLeft >= (currentCharacterIndex - 1 - numberOfCharacterPerSideSpawned) && iLeft >= 0)
             {
-                characterPrefab.GetComponent<PlayerMovement>().ch = characters[iDx];
-                spawnCharacter(iDx, Instantiate(characterPrefab, new Vector3(currentCharacterInstance.transform.position.x +  (iDx - currentCharacterIndex) * distanceBetweenCharacters, characterSize, 0), Quaternion.identity));
+                characterPrefab.GetComponent<PlayerMovement>().ch = characters[iLeft];
+                spawnCharacter(iLeft, Instantiate(characterPrefab, new Vector3(currentCharacterInstance.transform.position.x +  (iLeft - currentCharacterIndex) * distanceBetweenCharacters, characterSize, 0), Quaternion.identity));
             }
-            if (iSx <= (currentCharacterIndex + 1 + numberOfCharacterPerSideSpawned) && iSx < characters.Length)
+            if (iRight <= (currentCharacterIndex + 1 + numberOfCharacterPerSideSpawned) && iRight < characters.Length)
             {
-                characterPrefab.GetComponent<PlayerMovement>().ch = characters[iSx];
-                spawnCharacter(iSx, Instantiate(characterPrefab, new Vector3(currentCharacterInstance.transform.position.x + (iSx - currentCharacterIndex) * distanceBetweenCharacters, characterSize, 0), Quaternion.identity));
+                characterPrefab.GetComponent<PlayerMovement>().ch = characters[iRight];
+                spawnCharacter(iRight, Instantiate(characterPrefab, new Vector3(currentCharacterInstance.transform.position.x + (iRight - currentCharacterIndex) * distanceBetweenCharacters, characterSize, 0), Quaternion.identity));
             }
         }
     }
