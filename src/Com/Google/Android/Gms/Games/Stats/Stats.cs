@@ -14,7 +14,7 @@ namespace Com.Google.Android.Gms.Games.Stats
         //
         //   forceReload:
         //     Whether to skip any caches and reload data from the network.
-        PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+        PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient googleApiClient, bool forceReload);
     }
 
     // Summary:
