@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class GameManager : MonoBehaviour
 {
-    private const string LeaderboardId = "YOUR_LEADERBOARD_ID";
+    private const string LeaderboardId = GPGSIds.leaderboard_top_scores;
 
     public Canvas menu;
     public bool isFirstPlay = true;
