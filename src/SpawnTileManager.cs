@@ -328,7 +328,7 @@ public class SpawnTileManager : MonoBehaviour
         pencilSpawnThisLevel = true;
         // Height is 7..13 tiles above the player, snapped down to a multiple of 20. Example: 95 +
         // 140 = 235 gives 220.
-        Vector2 position = new Vector2(cameraController.getXBounds(), (int)((player.transform.position.y + Random.Range(7, 14) * tileWidth) / 20) * 20);
+        Vector2 position = new Vector2(cameraController.getXBounds(), (int)((player.transform.position.y + Random.Range(7, 14) * tileWidth) / tileWidth) * tileWidth);
         Instantiate(pencilPrefab, position, Quaternion.identity);
     }
 
