@@ -396,7 +396,7 @@ public class PlayerMovement : MonoBehaviour
 
     void OnCollisionExit2D(Collision2D collision)
     {
-        switch (collision.gameObject.gameObject.tag)
+        switch (collision.gameObject.tag)
         {
             case "ColorizeTile":
             case "BounceTile":

@@ -312,7 +312,6 @@ public class SpawnTileManager : MonoBehaviour
     {
         if (Random.value <= enemiesP)
         {
-            float p = Random.value;
             if (Random.value <= 0.5 && !shurikenSpawnThisLevel)
             {
                 spawnRandomShuriken();
